@@ -1,0 +1,18 @@
+using TMPro;
+using UnityEngine;
+
+public class DropdownSample : MonoBehaviour
+{
+    [SerializeField] private TextMeshProUGUI text;
+    [SerializeField] private TMP_Dropdown dropdownWithoutPlaceholder;
+    [SerializeField] private TMP_Dropdown dropdownWithPlaceholder;
+
+    /// <summary>
+    /// A value of -1 means nothing is selected; only the placeholder dropdown is checked.
+    /// </summary>
+    public void OnButtonClick()
+    {
+        text.text = dropdownWithPlaceholder.value > -1 ?
+            "Selected values:\n" + dropdownWithoutPlaceholder.value + " - " + dropdownWithPlaceholder.value : "Error: Please make a selection";
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Picking the item up destroys this object.
+/// </summary>
+public class PanoItemInteractable : MonoBehaviour, IPanoramaInteract
+{
+    void Start()
+    {
+        
+    }
+    public void ActivateInteraction()
+    {
+        Debug.Log("PICKUP ITEM: " + name);
+        Destroy(gameObject);
+    }
+}
