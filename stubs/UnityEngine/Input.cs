@@ -1,0 +1,268 @@
+// Stand-in for the Unity engine: the old Input class and the Input System, fed by the host.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None,
+        Escape,
+        F9
+    }
+
+    /// <summary>
+    /// Axes are held until set again; keys and the mouse button are down for one frame.
+    /// </summary>
+    public static class Input
+    {
+        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        internal static bool mouseDown;
+
+        public static Vector3 mousePosition { get; internal set; }
+        public static Vector3 mousePositionDelta { get; internal set; }
+
+        public static float GetAxis(string axisName)
+        {
+            return GetAxisRaw(axisName);
+        }
+
+        public static float GetAxisRaw(string axisName)
+        {
+            return axes.TryGetValue(axisName, out float v) ? v : 0f;
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return keysDown.Contains(key);
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && mouseDown;
+        }
+
+        internal static void EndFrame()
+        {
+            keysDown.Clear();
+            mouseDown = false;
+            mousePositionDelta = Vector3.zero;
+        }
+
+        internal static void Reset()
+        {
+            EndFrame();
+            axes.Clear();
+            mousePosition = Vector3.zero;
+        }
+    }
+}
+
+namespace UnityEngine.InputSystem.Controls
+{
+    public class ButtonControl
+    {
+        public bool wasPressedThisFrame => false;
+    }
+}
+
+namespace UnityEngine.InputSystem
+{
+    public class Mouse
+    {
+        public static Mouse current { get; } = new Mouse();
+
+        public void WarpCursorPosition(Vector2 position)
+        {
+            Input.mousePosition = position;
+        }
+    }
+
+    /// <summary>
+    /// No gamepad is connected by the host, so current stays null.
+    /// </summary>
+    public class Gamepad
+    {
+        public static Gamepad current { get; internal set; }
+
+        public bool wasUpdatedThisFrame => false;
+        public Controls.ButtonControl buttonSouth { get; } = new Controls.ButtonControl();
+    }
+
+    /// <summary>
+    /// The value sent with an action's message.
+    /// </summary>
+    public class InputValue
+    {
+        private readonly object value;
+
+        public InputValue(object value)
+        {
+            this.value = value;
+        }
+
+        public bool isPressed => value is float f ? f >= 0.5f : value is Vector2 v && v.magnitude >= 0.5f;
+
+        public T Get<T>()
+        {
+            if (value is T t)
+            {
+                return t;
+            }
+            throw new InvalidOperationException("Cannot read value of type " + typeof(T).Name + " from " + (value?.GetType().Name ?? "nothing"));
+        }
+    }
+
+    public class InputAction
+    {
+        public struct CallbackContext
+        {
+            public bool performed { get; internal set; }
+        }
+
+        public string name { get; }
+        public bool enabled { get; private set; }
+        public event Action<CallbackContext> performed;
+
+        public InputAction(string name)
+        {
+            this.name = name;
+        }
+
+        public void Enable()
+        {
+            enabled = true;
+        }
+
+        public void Disable()
+        {
+            enabled = false;
+        }
+
+        internal void Perform()
+        {
+            performed?.Invoke(new CallbackContext { performed = true });
+        }
+    }
+
+    public class InputActionMap
+    {
+        public string name { get; }
+        public List<InputAction> actions { get; } = new List<InputAction>();
+
+        public InputActionMap(string name)
+        {
+            this.name = name;
+        }
+
+        public void Enable()
+        {
+            actions.ForEach(a => a.Enable());
+        }
+
+        public void Disable()
+        {
+            actions.ForEach(a => a.Disable());
+        }
+    }
+
+    public class InputActionAsset : IEnumerable<InputAction>
+    {
+        public List<InputActionMap> actionMaps { get; } = new List<InputActionMap>();
+
+        /// <summary>
+        /// Reads the maps and their actions from a .inputactions file.
+        /// </summary>
+        public static InputActionAsset FromJson(string json)
+        {
+            var asset = new InputActionAsset();
+            foreach (JToken map in JObject.Parse(json)["maps"])
+            {
+                var actionMap = new InputActionMap((string)map["name"]);
+                actionMap.actions.AddRange(map["actions"].Select(a => new InputAction((string)a["name"])));
+                asset.actionMaps.Add(actionMap);
+            }
+            return asset;
+        }
+
+        public InputAction this[string actionName] =>
+            FindAction(actionName) ?? throw new KeyNotFoundException("Cannot find action '" + actionName + "'");
+
+        public InputAction FindAction(string actionName)
+        {
+            return this.FirstOrDefault(a => a.name == actionName);
+        }
+
+        public InputActionMap FindActionMap(string mapName)
+        {
+            return actionMaps.FirstOrDefault(m => m.name == mapName);
+        }
+
+        public IEnumerator<InputAction> GetEnumerator()
+        {
+            return actionMaps.SelectMany(m => m.actions).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// Sends "On" + the action's name to every component of its object, as Unity's Send Messages
+    /// behaviour does; enabling it activates the default map and disabling deactivates it.
+    /// </summary>
+    public class PlayerInput : MonoBehaviour
+    {
+        public InputActionAsset actions;
+        public string defaultActionMap = "Player";
+        public string currentControlScheme = "Keyboard&Mouse";
+
+        private void Awake()
+        {
+            ActivateInput();
+        }
+
+        public void ActivateInput()
+        {
+            actions.FindActionMap(defaultActionMap)?.Enable();
+        }
+
+        public void DeactivateInput()
+        {
+            actions.FindActionMap(defaultActionMap)?.Disable();
+        }
+
+        internal override void OnEnabledChanged()
+        {
+            if (enabled)
+            {
+                ActivateInput();
+            }
+            else
+            {
+                DeactivateInput();
+            }
+        }
+
+        internal bool Feed(string actionName, object value)
+        {
+            InputAction action = actions.FindAction(actionName);
+            if (action == null)
+            {
+                return false;
+            }
+            if (action.enabled && enabled)
+            {
+                action.Perform();
+                gameObject.SendMessage("On" + actionName, new InputValue(value));
+            }
+            return true;
+        }
+    }
+}
