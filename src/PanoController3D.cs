@@ -64,7 +64,6 @@ public class PanoController3D : MonoBehaviour
     private IEnumerator DelayedReturn()
     {
         yield return new WaitForSeconds(0.5f);
-        Return();
         delayed = false;
     }
 }

@@ -483,6 +483,7 @@ public class SlidePuzzleGrid : MonoBehaviour
                         // beyond it neither merge with nor fill gaps before it.
                         lowestTileAccessible = false;
                         lowestFreeAccessible = false;
+                        lowestFree = -1;
                     }
                 }
             }
@@ -601,6 +602,7 @@ public class SlidePuzzleGrid : MonoBehaviour
                     } else if (Board[i, j] == Grid.Obstacle) {
                         lowestTileAccessible = false;
                         lowestFreeAccessible = false;
+                        lowestFree = -1;
                     }
                 }
             }
@@ -719,6 +721,7 @@ public class SlidePuzzleGrid : MonoBehaviour
                     } else if (Board[i, j] == Grid.Obstacle) {
                         lowestTileAccessible = false;
                         lowestFreeAccessible = false;
+                        lowestFree = -1;
                     }
                 }
             }
@@ -842,6 +845,7 @@ public class SlidePuzzleGrid : MonoBehaviour
                     {
                         lowestTileAccessible = false;
                         lowestFreeAccessible = false;
+                        lowestFree = -1;
                     }
                 }
             }
