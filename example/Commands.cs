@@ -111,7 +111,16 @@ namespace Example
             {
                 throw new ArgumentException(target.GetType().Name + " has no " + methodName);
             }
-            object result = method.Invoke(target, argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) });
+            object result;
+            try
+            {
+                result = method.Invoke(target, argument == null ? null : new[] { Convert(argument, method.GetParameters()[0].ParameterType) });
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+                return;
+            }
             if (result is System.Collections.IEnumerator routine && target is MonoBehaviour behaviour)
             {
                 behaviour.StartCoroutine(routine);

@@ -111,6 +111,7 @@ namespace Example
         private static Button Button(string name, GameObject parent, string label)
         {
             Button button = Add<Button>(UI(name, parent));
+            Add<Image>(button.gameObject, ("sprite", Sprite("button")));
             Text(name + "Label", button.gameObject, label);
             return button;
         }
