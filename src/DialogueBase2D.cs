@@ -26,6 +26,10 @@ public class DialogueBase2D : MonoBehaviour
     /// entry.
     /// </summary>
     protected int knotIndex = 0;
+    /// <summary>
+    /// Set once the last knot has been played; every later dialogue plays knotEnd.
+    /// </summary>
+    protected bool knotsFinished = false;
 
     /// <summary>
     /// Initializes references and validates InkManager presence.
@@ -56,7 +60,7 @@ public class DialogueBase2D : MonoBehaviour
             Interact.Invoke();
             // Chosen before the box opens, so the next line read belongs to this knot; an empty
             // knotStrings throws here.
-            inkManager.story.ChoosePathString(knotStrings[knotIndex]);
+            inkManager.story.ChoosePathString(knotsFinished ? knotEnd : knotStrings[knotIndex]);
             textbox.Activate();
             textbox.SetDialogue(this);
             player.FreezePlayer();
@@ -112,6 +116,7 @@ public class DialogueBase2D : MonoBehaviour
             }
             else
             {
+                knotsFinished = true;
                 inkManager.story.ChoosePathString(knotEnd);
             }
 

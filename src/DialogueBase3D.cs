@@ -25,6 +25,7 @@ public class DialogueBase3D : MonoBehaviour
     [SerializeField]
     protected string knotEnd;
     protected int knotIndex = 0;
+    protected bool knotsFinished = false;
 
     void Awake()
     {
@@ -54,7 +55,7 @@ public class DialogueBase3D : MonoBehaviour
             OnInteract.Invoke();
             // Moves the story to the current knot before the box is shown; the first line is only
             // shown on the first click.
-            inkManager.story.ChoosePathString(knotStrings[knotIndex], true);
+            inkManager.story.ChoosePathString(knotsFinished ? knotEnd : knotStrings[knotIndex], true);
 
             textbox.Activate();
             textbox.SetDialogue(this);
@@ -112,6 +113,7 @@ public class DialogueBase3D : MonoBehaviour
             }
             else
             {
+                knotsFinished = true;
                 inkManager.story.ChoosePathString(knotEnd, true);
             }
 

@@ -48,6 +48,7 @@ public class NPC3D : DialogueBase3D, IPanoramaInteract
             }
             else
             {
+                knotsFinished = true;
                 inkManager.story.ChoosePathString(knotEnd, true);
             }
 
