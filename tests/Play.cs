@@ -40,7 +40,7 @@ namespace Tests
         /// </summary>
         protected void Load(string scene)
         {
-            Run("call TitleMenu TitleSettingsMenu LoadGame " + scene, "wait 0.02");
+            Run("call TitleMenu TitleSettingsMenu LoadGame " + scene, "wait 0.06");
         }
 
         protected static T Get<T>(string objectName)
