@@ -220,7 +220,7 @@ namespace Example
 
         private static void Title()
         {
-            Camera("Main Camera", Vector3.zero);
+            Camera("MainCamera", Vector3.zero);
             GameObject canvas = Shared(false);
             GameObject menu = Obj("TitleMenu", Vector3.zero, typeof(AudioSource));
             VolumeProfile profile = Asset("PostProcessing", () => new VolumeProfile());
@@ -243,7 +243,7 @@ namespace Example
 
         private static void Overworld()
         {
-            Camera("Main Camera", new Vector3(0f, 0f, -10f));
+            Camera("MainCamera", new Vector3(0f, 0f, -10f));
             GameObject canvas = Shared(true);
             GameObject player = Obj("Player", Vector3.zero, typeof(Rigidbody2D), typeof(Animator), typeof(Collider2D), typeof(AudioSource));
             player.tag = "Player";
@@ -275,7 +275,7 @@ namespace Example
         /// </summary>
         private static void Pano()
         {
-            GameObject cam = Camera("Main Camera", Vector3.zero, typeof(AudioSource));
+            GameObject cam = Camera("MainCamera", Vector3.zero, typeof(AudioSource));
             GameObject canvas = Shared(true);
             GameObject cursor = Image("Cursor", canvas, "cursor").gameObject;
             cursor.transform.position = new Vector3(960f, 540f, 0f);
@@ -326,7 +326,7 @@ namespace Example
         /// </summary>
         private static void SlidePuzzle()
         {
-            GameObject cam = Camera("Main Camera", Vector3.zero, typeof(AudioSource));
+            GameObject cam = Camera("MainCamera", Vector3.zero, typeof(AudioSource));
             GameObject canvas = Shared(true);
             Controls(cam);
             GameObject cursor = UI("Cursor", canvas);
@@ -358,7 +358,7 @@ namespace Example
         /// </summary>
         private static void Padlock()
         {
-            GameObject cam = Camera("Main Camera", new Vector3(0f, 0f, -5f));
+            GameObject cam = Camera("MainCamera", new Vector3(0f, 0f, -5f));
             Add<TempPadlockCam>(cam);
             Obj("CloseUp", new Vector3(0f, 0f, -2f));
             Controls(Obj("Controls", Vector3.zero));
@@ -384,7 +384,7 @@ namespace Example
         {
             GameObject player = Obj("Player", Vector3.zero, typeof(Rigidbody), typeof(Collider));
             player.tag = "Player";
-            GameObject cam = Child(player, "Main Camera", typeof(Camera));
+            GameObject cam = Child(player, "MainCamera", typeof(Camera));
             cam.tag = "MainCamera";
             Add<CameraRotation>(cam);
             Controls(player);

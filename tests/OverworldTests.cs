@@ -122,7 +122,7 @@ namespace Tests
             Run("Escape", "call GamePauseManager GamePauseManager LoadScene Pano", "wait 0.1");
             Assert.Equal(("Pano", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
             Run("Escape");
-            Assert.False(Get<PanoController>("Main Camera").enabled);
+            Assert.False(Get<PanoController>("MainCamera").enabled);
             Run("key F9");
             Assert.Equal("SlidePuzzle", SceneManager.GetActiveScene().name);
         }
