@@ -39,7 +39,7 @@ namespace Example
                     EngineHost.PressKey(Enum.Parse<KeyCode>(args[0]));
                     break;
                 case "axis":
-                    EngineHost.SetAxis(args[0], Number(args[1]));
+                    EngineHost.SetAxis(string.Join(" ", args.SkipLast(1)), Number(args[^1]));
                     break;
                 case "mouse":
                     EngineHost.MoveMouse(new Vector2(Number(args[0]), Number(args[1])));
