@@ -23,7 +23,17 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static bool mouseDown;
 
-        public static Vector3 mousePosition { get; internal set; }
+        private static Vector3 position;
+
+        /// <summary>
+        /// A locked cursor stays at the centre of the screen.
+        /// </summary>
+        public static Vector3 mousePosition
+        {
+            get => Cursor.lockState == CursorLockMode.Locked ? new Vector3(Screen.width / 2f, Screen.height / 2f, 0f) : position;
+            internal set => position = value;
+        }
+
         public static Vector3 mousePositionDelta { get; internal set; }
 
         public static float GetAxis(string axisName)
@@ -57,7 +67,8 @@ namespace UnityEngine
         {
             EndFrame();
             axes.Clear();
-            mousePosition = Vector3.zero;
+            position = Vector3.zero;
+            Cursor.lockState = CursorLockMode.None;
         }
     }
 }

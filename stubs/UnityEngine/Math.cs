@@ -199,25 +199,27 @@ namespace UnityEngine
             return new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
         }
 
+        /// <summary>
+        /// Pitch, yaw and roll in Unity's order; at straight up or down the roll is 0.
+        /// </summary>
         public Vector3 eulerAngles
         {
             get
             {
-                Vector3 f = this * Vector3.forward;
-                Vector3 u = this * Vector3.up;
-                float pitch = -(float)Math.Asin(Mathf.Clamp(f.y, -1f, 1f)) * Mathf.Rad2Deg;
-                float yaw = (float)Math.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-                Vector3 level = Euler(pitch, yaw, 0f) * Vector3.up;
-                float roll = (float)Math.Atan2(Vector3.Dot(Vector3.Cross(level, u), f), Vector3.Dot(level, u)) * Mathf.Rad2Deg;
+                Vector3 f = this * Vector3.forward, u = this * Vector3.up, r = this * Vector3.right;
+                double pitch = Math.Atan2(-f.y, Math.Sqrt(f.x * f.x + f.z * f.z));
+                bool level = Math.Abs(f.y) < 0.9999f;
+                double yaw = level ? Math.Atan2(f.x, f.z) : Math.Atan2(-r.z, r.x);
+                double roll = level ? Math.Atan2(r.y, u.y) : 0.0;
                 return new Vector3(Wrap(pitch), Wrap(yaw), Wrap(roll));
             }
         }
 
-        private static float Wrap(float degrees)
+        private static float Wrap(double radians)
         {
-            return (float)Math.Round((degrees % 360f + 360f) % 360f, 3);
+            double degrees = radians * 180.0 / Math.PI;
+            return (float)Math.Round((degrees % 360.0 + 360.0) % 360.0, 3) % 360f;
         }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
