@@ -98,13 +98,15 @@ namespace Tests
             Assert.Equal("Narrator: Mira is watching the street.\n\n", Text("DialogueText"));
         }
 
-        [Fact]
-        public void NarrativeOpensWithItsFirstLineAndLeavingTurnsItOff()
+        [Theory]
+        [InlineData("Overworld", "Narrator: The rain has stopped, but the street still hums with neon.\n\n")]
+        [InlineData("Interior", "Narrator: The back room smells of turpentine and dust.\n\n")]
+        public void NarrativeOpensWithItsFirstLineAndLeavingTurnsItOff(string scene, string firstLine)
         {
-            Load("Overworld");
+            Load(scene);
             Run("enter Narrative", "wait 3");
             Assert.True(BoxOpen);
-            Assert.Equal("Narrator: The rain has stopped, but the street still hums with neon.\n\n", Text("DialogueText"));
+            Assert.Equal(firstLine, Text("DialogueText"));
 
             Run("exit Narrative");
             Assert.False(Commands.Find("Narrative").activeSelf);
@@ -173,18 +175,6 @@ namespace Tests
                 Assert.Equal("The terminal has locked itself.", Text("TerminalBoxText"));
                 Run("Interact");
             }
-        }
-
-        [Fact]
-        public void InteriorNarrativeOpensWithItsFirstLineAndLeavingTurnsItOff()
-        {
-            Load("Interior");
-            Run("enter Narrative", "wait 3");
-            Assert.True(BoxOpen);
-            Assert.Equal("Narrator: The back room smells of turpentine and dust.\n\n", Text("DialogueText"));
-
-            Run("exit Narrative");
-            Assert.False(Commands.Find("Narrative").activeSelf);
         }
     }
 }
