@@ -48,10 +48,10 @@ namespace Example
                     EngineHost.Click();
                     break;
                 case "enter":
-                    EngineHost.EnterTrigger(Find(args[0]), GameObject.FindGameObjectWithTag("Player"));
+                    EngineHost.EnterTrigger(Find(args[0]), Player());
                     break;
                 case "exit":
-                    EngineHost.ExitTrigger(Find(args[0]), GameObject.FindGameObjectWithTag("Player"));
+                    EngineHost.ExitTrigger(Find(args[0]), Player());
                     break;
                 case "set":
                     object control = Component(args[0], args[1]);
@@ -91,6 +91,11 @@ namespace Example
         public static GameObject Find(string name)
         {
             return EngineHost.Objects.FirstOrDefault(o => o.name == name) ?? throw new ArgumentException("no object " + name);
+        }
+
+        private static GameObject Player()
+        {
+            return GameObject.FindGameObjectWithTag("Player") ?? throw new ArgumentException("no player in this scene");
         }
 
         private static object Component(string objectName, string typeName)
@@ -180,7 +185,7 @@ namespace Example
                     string drawn = c switch
                     {
                         TMPro.TMP_Text t when t.enabled && t.text.Length > 0 => "\"" + t.text.Replace("\n", "\\n") + "\"",
-                        UnityEngine.UI.Image i when i.enabled && !(c is TMPro.TMP_Text) => (i.sprite?.name ?? "no sprite") + " alpha " + i.color.a.ToString("0.##", CultureInfo.InvariantCulture),
+                        UnityEngine.UI.Image i when i.enabled => (i.sprite?.name ?? "no sprite") + " alpha " + i.color.a.ToString("0.##", CultureInfo.InvariantCulture),
                         SpriteRenderer s when s.enabled => (s.sprite?.name ?? "no sprite") + " alpha " + s.color.a.ToString("0.##", CultureInfo.InvariantCulture),
                         _ => null,
                     };

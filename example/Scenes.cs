@@ -84,8 +84,7 @@ namespace Example
 
         private static GameObject UI(string name, GameObject parent, params Type[] types)
         {
-            GameObject go = Child(parent, name, types.Append(typeof(RectTransform)).ToArray());
-            return go;
+            return Child(parent, name, types.Append(typeof(RectTransform)).ToArray());
         }
 
         private static T Add<T>(GameObject go, params (string name, object value)[] fields) where T : Component
