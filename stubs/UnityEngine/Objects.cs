@@ -63,11 +63,6 @@ namespace UnityEngine
             return MemberwiseClone();
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null);
-        }
-
         /// <summary>
         /// Copies the object, its children and its components' fields under parent; references
         /// inside the copied hierarchy point at the copies.
@@ -352,11 +347,6 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
             Vector3 worldPosition = position;
@@ -385,7 +375,6 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 point)
         {

@@ -10,7 +10,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
     }
 
@@ -19,22 +18,17 @@ namespace UnityEngine
     /// </summary>
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Transform transform => collider?.transform;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -55,7 +49,7 @@ namespace UnityEngine
                 if (t > 0f && t <= maxDistance && t < best)
                 {
                     best = t;
-                    hitInfo = new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t };
+                    hitInfo = new RaycastHit { collider = c };
                 }
             }
             return hitInfo.collider != null;
@@ -103,7 +97,7 @@ namespace UnityEngine
                 if (t >= 0f && t < best)
                 {
                     best = t;
-                    hit = new RaycastHit2D { collider = c, distance = t };
+                    hit = new RaycastHit2D { collider = c };
                 }
             }
             return hit;
