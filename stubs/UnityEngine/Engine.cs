@@ -193,7 +193,7 @@ namespace UnityEngine
         public static bool FeedAction(string action, object value)
         {
             bool found = false;
-            foreach (InputSystem.PlayerInput input in FindComponents<InputSystem.PlayerInput>().ToList())
+            foreach (InputSystem.PlayerInput input in FindComponents<InputSystem.PlayerInput>())
             {
                 found |= input.Feed(action, value);
             }
@@ -282,21 +282,16 @@ namespace UnityEngine
 
         private static void RunStarts()
         {
-            foreach (MonoBehaviour b in Live().Where(b => !b.started && b.enabled && b.awoken))
+            foreach (MonoBehaviour b in FindComponents<MonoBehaviour>().Where(b => !b.started && b.enabled && b.awoken))
             {
                 b.started = true;
                 Invoke(b, "Start", null);
             }
         }
 
-        private static List<MonoBehaviour> Live()
-        {
-            return objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
-        }
-
         private static void SendAll(string message, bool started = true)
         {
-            foreach (MonoBehaviour b in Live().Where(b => !b.destroyed && b.gameObject.activeInHierarchy && (!started || (b.enabled && b.started))))
+            foreach (MonoBehaviour b in FindComponents<MonoBehaviour>().Where(b => !b.destroyed && b.gameObject.activeInHierarchy && (!started || (b.enabled && b.started))))
             {
                 Invoke(b, message, null);
             }
