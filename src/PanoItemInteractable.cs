@@ -12,6 +12,7 @@ public class PanoItemInteractable : MonoBehaviour, IPanoramaInteract
     public void ActivateInteraction()
     {
         Debug.Log("PICKUP ITEM: " + name);
+        FindFirstObjectByType<PanoController>().ResetActiveInteraction();
         Destroy(gameObject);
     }
 }

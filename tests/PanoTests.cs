@@ -72,13 +72,18 @@ namespace Tests
         }
 
         [Fact]
-        public void ClickingTheTicketPicksItUp()
+        public void ClickingTheTicketPicksItUpAndLeavesTheRoomClickable()
         {
             Point("Ticket");
             Run("Interact", "wait 0.1");
 
             Assert.Contains("PICKUP ITEM: Ticket", Log);
             Assert.Null(Object.FindFirstObjectByType<PanoItemInteractable>());
+
+            Point("Painting");
+            Run("Interact", "wait 0.6", "Interact");
+            Assert.True(Commands.Find("PaintingBox").activeSelf);
+            Assert.Equal("A portrait of the gallery's owner.", Text("PaintingBoxText"));
         }
 
         [Fact]
