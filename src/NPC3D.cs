@@ -25,6 +25,12 @@ public class NPC3D : DialogueBase3D, IPanoramaInteract
         if (!isInteracting)
         {
             ActivateTextbox();
+            // A start skipped while the box is busy leaves nothing open, so the controller is
+            // handed back at once.
+            if (!isInteracting)
+            {
+                panoControl3D.Return();
+            }
         }
     }
 

@@ -65,6 +65,17 @@ namespace Tests
         }
 
         [Fact]
+        public void APressSkippedWhileTheNarrativeShowsLeavesNothingOpen()
+        {
+            Run("enter Narrative", "wait 3", "Interact", "wait 1");
+            Assert.False(BoxOpen);
+
+            Run("Interact", "wait 2");
+            Assert.True(BoxOpen);
+            Assert.Equal("Guard: You're not supposed to be back here.\n\n", Text("DialogueText"));
+        }
+
+        [Fact]
         public void AnOpenInteractableKeepsTheNextInteractLongAfterAReturn()
         {
             TalkToTheGuard();
