@@ -82,10 +82,11 @@ public class TextboxSlide2D : MonoBehaviour
 
     private void HandleDialogue2D()
     {
-        // With no pending choices a press advances the story; with choices pending it re-shows the
-        // buttons instead, so the player has to pick one.
+        // With no pending choices, or while a line still types, a press goes to the dialogue, which
+        // advances the story or completes the line; with choices pending it re-shows the buttons
+        // instead, so the player has to pick one.
         List<Ink.Runtime.Choice> choices = currentDialogue2D.GetInkManager().GetCurrentChoices();
-        if (choices == null || choices.Count == 0)
+        if (choices == null || choices.Count == 0 || IsTypewriterRunning())
         {
             currentDialogue2D.OnClick();
             return;
@@ -97,7 +98,7 @@ public class TextboxSlide2D : MonoBehaviour
     private void HandleDialogue3D()
     {
         List<Ink.Runtime.Choice> choices = currentDialogue3D.GetInkManager().GetCurrentChoices();
-        if (choices == null || choices.Count == 0)
+        if (choices == null || choices.Count == 0 || IsTypewriterRunning())
         {
             currentDialogue3D.OnClick();
             return;

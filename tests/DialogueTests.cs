@@ -83,10 +83,11 @@ namespace Tests
             Run("Interact");
             Assert.Equal("Mira: Hey, detective. Over here.\n\n", Text("DialogueText"));
 
-            Run("Interact", "wait 2");
+            Run("Interact", "Interact");
+            Assert.EndsWith("Mira: They say you see what others miss.\n\n", Text("DialogueText"));
             Assert.Equal(("Who says that?", "I just look closer."), (Text("Choice0Text"), Text("Choice1Text")));
             Run("call Player TextboxSlide2D MakeChoice 0", "wait 2");
-            Assert.EndsWith("Mira: Everyone on this street, for a start.\n\n", Text("DialogueText"));
+            Assert.EndsWith("miss.\n\nMira: Everyone on this street, for a start.\n\n", Text("DialogueText"));
             Assert.Equal("mira_happy", Get<Image>("Portrait").sprite.name);
             Run("Interact", "wait 2", "Interact", "wait 0.3");
             Assert.False(BoxOpen);
@@ -135,7 +136,7 @@ namespace Tests
         public void GuardTalksInTheSlidingBoxThenEndsAndReturns()
         {
             Load("Interior");
-            Run("Interact", "wait 2");
+            Run("Interact", "wait 0.5", "Interact");
             Assert.True(BoxOpen);
             Assert.True((bool)Field(Get<Movement3D>("Player"), "frozen"));
             Assert.Equal("Guard: You're not supposed to be back here.\n\n", Text("DialogueText"));
