@@ -93,7 +93,8 @@ public class GamePauseManager : MonoBehaviour
         
         var playerInput = FindFirstObjectByType<PlayerInput>();
         if (playerInput != null){
-            // Only the UI map is enabled here. The Player map is left as it was.
+            // Only the UI map stays on while paused, so the game's own actions stop.
+            playerInput.actions.FindActionMap("Player").Disable();
             playerInput.actions.FindActionMap("UI").Enable();
         }
     }

@@ -91,9 +91,10 @@ namespace Tests
         }
 
         [Fact]
-        public void EscapePausesAndResumes()
+        public void EscapePausesAndResumesAndPausedOnlyTheUiActionsWork()
         {
-            Run("Escape");
+            Run("enter Mira", "Escape", "Interact");
+            Assert.False(Get<TextboxSlide2D>("Player").IsTextBoxActive());
             Assert.Equal(0f, Time.timeScale);
             Assert.True(Active("PausePanel"));
             Assert.Equal("Resume", Selected);
@@ -107,6 +108,8 @@ namespace Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.False(Active("PausePanel"));
             Assert.True(Get<Player2D>("Player").enabled);
+            Run("Interact");
+            Assert.True(Get<TextboxSlide2D>("Player").IsTextBoxActive());
         }
 
         [Fact]
