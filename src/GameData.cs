@@ -9,6 +9,7 @@ public class GameData
     public string TimeProgression;
     public SerializableDictionary<string, bool> Inventory;
     public SerializableDictionary<int, string> PreviousText;
+    public SerializableDictionary<int, string> NameLog;
 
     /// <summary>
     /// Fresh-game defaults. LevelName must name a loadable scene, since LoadGame loads it.
@@ -21,5 +22,6 @@ public class GameData
         TimeProgression = "Day1Morning";
         Inventory = new SerializableDictionary<string, bool>();
         PreviousText = new SerializableDictionary<int,string>();
+        NameLog = new SerializableDictionary<int,string>();
     }
 }

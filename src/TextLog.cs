@@ -61,8 +61,8 @@ public class TextLog : MonoBehaviour, IDataPersistence
 
     public void LoadData(GameData data)
     {
-        this.PreviousText = new List<string>(data.PreviousText.Values);
-        this.NameLog = data.PreviousText;
+        this.PreviousText = new List<string>(data.NameLog.Values);
+        this.NameLog = data.NameLog;
         if (NameLog.Count > 0)
         {
             // Continues numbering after the highest saved key, e.g. saved keys 5..14 give counter
@@ -77,6 +77,6 @@ public class TextLog : MonoBehaviour, IDataPersistence
 
     public void SaveData(ref GameData data)
     {
-        data.PreviousText = this.NameLog;
+        data.NameLog = this.NameLog;
     }
 }

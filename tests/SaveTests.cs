@@ -68,6 +68,7 @@ namespace Tests
             data.Inventory.Add("Photo", false);
             data.PreviousText.Add(4, "Mira: Hello");
             data.PreviousText.Add(9, "Guard: Halt");
+            data.NameLog.Add(3, "Halt");
             var handler = new FileDataHandler(Path.Combine(DataPath, "nested"), "round.json");
 
             handler.Save(data);
@@ -77,6 +78,7 @@ namespace Tests
             Assert.Equal(new Vector3(1.5f, -2f, 7f), back.PlayerPosition);
             Assert.Equal(data.Inventory.OrderBy(kv => kv.Key), back.Inventory.OrderBy(kv => kv.Key));
             Assert.Equal(data.PreviousText.OrderBy(kv => kv.Key), back.PreviousText.OrderBy(kv => kv.Key));
+            Assert.Equal(data.NameLog, back.NameLog);
             Assert.Null(new FileDataHandler(DataPath, "none.json").Load());
         }
 
@@ -129,15 +131,15 @@ namespace Tests
             Assert.Equal("line 11", log.GetText()[9]);
 
             var saved = new GameData();
-            saved.PreviousText.Add(5, "five");
-            saved.PreviousText.Add(14, "fourteen");
+            saved.NameLog.Add(5, "five");
+            saved.NameLog.Add(14, "fourteen");
             log.LoadData(saved);
             log.AddText("next");
             GameData data = new GameData();
             log.SaveData(ref data);
 
-            Assert.Equal(new[] { 14, 15 }, data.PreviousText.Keys.OrderBy(k => k).ToArray());
-            Assert.Equal("next", data.PreviousText[15]);
+            Assert.Equal(new[] { 14, 15 }, data.NameLog.Keys.OrderBy(k => k).ToArray());
+            Assert.Equal("next", data.NameLog[15]);
         }
 
         [Fact]
@@ -160,12 +162,15 @@ namespace Tests
         }
 
         [Fact]
-        public void MenuShowsTheTranscript()
+        public void MenuShowsTheTranscriptAndASaveKeepsIt()
         {
             Load("Overworld");
             Run("enter Mira", "Interact", "wait 2", "Interact", "wait 2", "call Player TextboxSlide2D MakeChoice 0", "wait 2", "Interact", "wait 2", "Interact", "wait 0.5", "Menu", "wait 0.3");
 
             Assert.Contains("Mira: They say you see what others miss.", Text("TranscriptText"));
+            Run("Menu", "wait 0.3", "Escape", "call GamePauseManager GamePauseManager SaveGame", "Escape", "Menu", "wait 0.3");
+            Assert.Contains("Mira: They say you see what others miss.", Text("TranscriptText"));
+            Assert.Contains("Mira: They say you see what others miss.", File.ReadAllText(SaveFile));
         }
     }
 }
