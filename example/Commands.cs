@@ -47,6 +47,12 @@ namespace Example
                 case "click":
                     EngineHost.Click();
                     break;
+                case "gamepad":
+                    EngineHost.ConnectGamepad(args.Length > 0 && args[0] == "south");
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
                 case "enter":
                     EngineHost.EnterTrigger(Find(args[0]), Player());
                     break;
@@ -58,7 +64,12 @@ namespace Example
                     Inspector.Set(control, args[2], Convert(args[3], Inspector.TypeOf(control, args[2])));
                     break;
                 case "call":
-                    Call(Component(args[0], args[1]), args[2], args.Length > 3 ? string.Join(" ", args.Skip(3)) : null);
+                    object called = Component(args[0], args[1]);
+                    if (called is Component component && !component.gameObject.activeInHierarchy)
+                    {
+                        throw new InvalidOperationException(args[0] + " is hidden");
+                    }
+                    Call(called, args[2], args.Length > 3 ? string.Join(" ", args.Skip(3)) : null);
                     break;
                 case "wait":
                     EngineHost.Wait(Number(args[0]));

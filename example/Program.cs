@@ -15,13 +15,7 @@ namespace Example
             while (EngineHost.Running)
             {
                 Console.Write("> ");
-                string line = Console.ReadLine();
-                if (line == null || line.Trim() == "quit")
-                {
-                    Application.Quit();
-                    break;
-                }
-                Commands.Run(line);
+                Commands.Run(Console.ReadLine() ?? "quit");
             }
         }
     }

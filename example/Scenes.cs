@@ -270,7 +270,7 @@ namespace Example
 
         /// <summary>
         /// The panoramic room: the camera holds the controller, the clickable objects stand in
-        /// front of it, and the cybereye clues lie hidden around them.
+        /// front of it, the cybereye clues lie hidden around them, and the exit is a button.
         /// </summary>
         private static void Pano()
         {
@@ -281,10 +281,9 @@ namespace Example
             Controls(cam);
             Add<PanoController>(cam, ("limitLeft", -60f), ("limitRight", 60f), ("limitUp", -30f), ("limitDown", 30f), ("cameraSpeed", 1f),
                 ("clickSound", Clip("SFX_Click")), ("vCursor", Add<PanoVirtualCursor>(cursor)));
-            Menu(cam, canvas);
 
             InteractionCounter counter = Add<InteractionCounter>(Obj("InteractionCounter", Vector3.zero), ("RequiredInteractions", 2));
-            GameObject exit = Obj("Exit", new Vector3(-6f, 0f, 10f), typeof(Collider));
+            GameObject exit = Button("Exit", canvas, "Exit").gameObject;
             Add<PanoExitManager>(exit, ("DestinationScene", "SlidePuzzle"));
             exit.SetActive(false);
             counter.OnInteractionsComplete.AddListener(() => exit.SetActive(true));

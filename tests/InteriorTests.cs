@@ -46,6 +46,15 @@ namespace Tests
         }
 
         [Fact]
+        public void WithAGamepadLookTurnsAtTheControllerRate()
+        {
+            Run("gamepad", "Look3D 1 0", "wait 0.2", "Look3D 0 1", "wait 0.2", "Look3D 0 0");
+
+            Assert.Equal(55f, Player.rotation.eulerAngles.y, 3);
+            Assert.Equal(316f, Commands.Find("MainCamera").transform.localRotation.eulerAngles.x, 3);
+        }
+
+        [Fact]
         public void TestViewerTurnsWithTheMouseAxesAndClampsItsPitch()
         {
             Run("axis Mouse X 1", "axis Mouse Y 100", "axis Mouse X 0");

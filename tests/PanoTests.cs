@@ -98,8 +98,9 @@ namespace Tests
         public void CounterOpensTheExitOnceBothDistinctObjectsAreDoneAndTheExitLoadsItsScene()
         {
             Run("call InteractionCounter InteractionCounter InteractionComplete Painting",
-                "call InteractionCounter InteractionCounter InteractionComplete Painting");
+                "call InteractionCounter InteractionCounter InteractionComplete Painting", "call Exit PanoExitManager ExitScene", "wait 0.1");
             Assert.False(Commands.Find("Exit").activeSelf);
+            Assert.Equal("Pano", SceneManager.GetActiveScene().name);
             Run("call InteractionCounter InteractionCounter InteractionComplete Cybereye");
             Assert.True(Commands.Find("Exit").activeSelf);
 
@@ -108,7 +109,7 @@ namespace Tests
         }
 
         [Fact]
-        public void CybereyeHumsNearCluesAndEachClickedClueIsRevealedTalkedThroughAndRemoved()
+        public void CybereyeHumsNearCluesAndEachClueClickedOrPressedOnAGamepadIsRevealedTalkedThroughAndRemoved()
         {
             AudioSource hum = Get<AudioSource>("Cybereye");
             Point("ClueOne", 150f);
@@ -132,7 +133,7 @@ namespace Tests
             Assert.True(Get<Collider2D>("ClueTwo").enabled);
 
             Point("ClueTwo");
-            Run("Interact", "wait 2.3", "Interact");
+            Run("gamepad south", "wait 2.3", "Interact");
             Assert.Contains("All items found!", Log);
             Assert.Contains(Commands.Find("Cybereye"), (System.Collections.Generic.List<GameObject>)Field(Get<InteractionCounter>("InteractionCounter"), "addedObjects"));
         }

@@ -113,12 +113,14 @@ namespace Tests
         [Theory]
         [InlineData("key Escape")]
         [InlineData("call TitleMenu TitleSettingsMenu QuitGame")]
-        public void QuitKeyAndQuitButtonQuitAndTheQuitSaves(string command)
+        [InlineData("call TitleMenu TitleSettingsMenu NewGame Overworld, wait 1, key F9, quit")]
+        public void QuitKeyQuitButtonAndAQuitRightAfterASceneChangeQuitAndSave(string commands)
         {
-            Run(command);
+            Run(commands.Split(", "));
 
             Assert.False(EngineHost.Running);
             Assert.True(File.Exists(Path.Combine(DataPath, "save.json")));
+            Assert.DoesNotContain("Exception", Log);
         }
     }
 }

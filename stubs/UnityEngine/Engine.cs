@@ -23,13 +23,14 @@ namespace UnityEngine
         private static readonly List<(GameObject target, GameObject other)> triggers = new List<(GameObject, GameObject)>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static int pendingScene = -1;
+        private static bool quitRequested;
         private static bool building;
         private static GameObject hovered;
 
         internal static Scene activeScene;
 
         /// <summary>
-        /// False once Application.Quit has run.
+        /// False once the frame in which Application.Quit was called has ended.
         /// </summary>
         public static bool Running { get; private set; } = true;
 
@@ -46,6 +47,7 @@ namespace UnityEngine
             toDestroy.Clear();
             triggers.Clear();
             pendingScene = -1;
+            quitRequested = false;
             hovered = null;
             activeScene = default;
             Running = true;
@@ -152,6 +154,12 @@ namespace UnityEngine
             {
                 LoadScene(pendingScene);
             }
+            if (quitRequested && Running)
+            {
+                SendAll("OnApplicationQuit", started: false);
+                PlayerPrefs.Save();
+                Running = false;
+            }
         }
 
         /// <summary>
@@ -188,10 +196,25 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// Connects a gamepad, which the PlayerInputs then take as their scheme; with south, its
+        /// south button is down for one frame.
+        /// </summary>
+        public static void ConnectGamepad(bool south)
+        {
+            InputSystem.Gamepad.current ??= new InputSystem.Gamepad();
+            InputSystem.Gamepad.current.buttonSouth.wasPressedThisFrame = south;
+            InputSystem.Gamepad.current.wasUpdatedThisFrame |= south;
+        }
+
+        /// <summary>
         /// Feeds an action to every PlayerInput of the scene that holds it; false when none does.
         /// </summary>
         public static bool FeedAction(string action, object value)
         {
+            if (InputSystem.Gamepad.current != null)
+            {
+                InputSystem.Gamepad.current.wasUpdatedThisFrame = true;
+            }
             bool found = false;
             foreach (InputSystem.PlayerInput input in FindComponents<InputSystem.PlayerInput>())
             {
@@ -229,13 +252,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// The quit takes effect at the end of the frame: OnApplicationQuit, then PlayerPrefs are
+        /// written.
+        /// </summary>
         internal static void Quit()
         {
-            if (Running)
-            {
-                SendAll("OnApplicationQuit", started: false);
-                Running = false;
-            }
+            quitRequested = true;
         }
 
         internal static void Register(GameObject o)

@@ -61,6 +61,7 @@ namespace UnityEngine
             keysDown.Clear();
             mouseDown = false;
             mousePositionDelta = Vector3.zero;
+            InputSystem.Gamepad.current?.EndFrame();
         }
 
         internal static void Reset()
@@ -77,7 +78,7 @@ namespace UnityEngine.InputSystem.Controls
 {
     public class ButtonControl
     {
-        public bool wasPressedThisFrame => false;
+        public bool wasPressedThisFrame { get; internal set; }
     }
 }
 
@@ -94,14 +95,19 @@ namespace UnityEngine.InputSystem
     }
 
     /// <summary>
-    /// No gamepad is connected by the host, so current stays null.
+    /// Null until the host connects a gamepad; then every fed action is its input in that frame.
     /// </summary>
     public class Gamepad
     {
         public static Gamepad current { get; internal set; }
 
-        public bool wasUpdatedThisFrame => false;
+        public bool wasUpdatedThisFrame { get; internal set; }
         public Controls.ButtonControl buttonSouth { get; } = new Controls.ButtonControl();
+
+        internal void EndFrame()
+        {
+            wasUpdatedThisFrame = buttonSouth.wasPressedThisFrame = false;
+        }
     }
 
     /// <summary>
@@ -232,7 +238,7 @@ namespace UnityEngine.InputSystem
     {
         public InputActionAsset actions;
         public string defaultActionMap = "Player";
-        public string currentControlScheme = "Keyboard&Mouse";
+        public string currentControlScheme => Gamepad.current != null ? "Gamepad" : "Keyboard&Mouse";
 
         private void Awake()
         {
