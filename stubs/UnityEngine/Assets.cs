@@ -154,12 +154,7 @@ namespace UnityEngine
 
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
-                var fields = new List<MemberInfo>();
-                for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
-                {
-                    fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(EngineHost.IsSerialized));
-                }
-                return fields;
+                return EngineHost.SerializedFields(objectType, typeof(object)).ToList<MemberInfo>();
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)

@@ -363,34 +363,43 @@ namespace UnityEngine
         /// </summary>
         internal static void InitSerializedFields(object target)
         {
-            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (FieldInfo f in SerializedFields(target.GetType(), typeof(MonoBehaviour)))
             {
-                foreach (FieldInfo f in t.GetFields(Members).Where(IsSerialized))
+                if (f.GetValue(target) != null)
                 {
-                    if (f.GetValue(target) != null)
-                    {
-                        continue;
-                    }
-                    Type ft = f.FieldType;
-                    if (ft == typeof(string))
-                    {
-                        f.SetValue(target, "");
-                    }
-                    else if (ft.IsArray)
-                    {
-                        f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-                    }
-                    else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
-                    {
-                        f.SetValue(target, Activator.CreateInstance(ft));
-                    }
+                    continue;
+                }
+                Type ft = f.FieldType;
+                if (ft == typeof(string))
+                {
+                    f.SetValue(target, "");
+                }
+                else if (ft.IsArray)
+                {
+                    f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                }
+                else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    f.SetValue(target, Activator.CreateInstance(ft));
                 }
             }
         }
 
-        internal static bool IsSerialized(FieldInfo f)
+        /// <summary>
+        /// The fields Unity serializes, declared by the type and its bases up to stop.
+        /// </summary>
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type, Type stop)
         {
-            return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+            for (Type t = type; t != null && t != stop; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Members))
+                {
+                    if (!f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    {
+                        yield return f;
+                    }
+                }
+            }
         }
 
         internal static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> map)
