@@ -6,6 +6,8 @@ using System.Linq;
 /// <summary>
 /// Manages the persistence of game data, including saving and loading game state.
 /// </summary>
+// Starts after the other scripts, so a loaded game reaches objects that have already started.
+[DefaultExecutionOrder(100)]
 public class DataPersistenceManager : MonoBehaviour
 {
     // create a singleton instance of the DataPersistenceManager so that it can be accessed from anywhere
@@ -14,6 +16,8 @@ public class DataPersistenceManager : MonoBehaviour
     [SerializeField] private string fileName;
     // game data object that is save/loaded using the DataPersistenceManager class
     private GameData gameData;
+    // The data LoadGame read, kept across the scene load for the next scene's objects.
+    private static GameData loadedGameData;
     //a reference to every script that implements IDataPersistence interface, so that it can be saved/loaded
     private List<IDataPersistence> dataPersistenceObjects;
     // an instance of the FileDataHandler class that is used to save/load the game data to/from a file
@@ -42,6 +46,16 @@ public class DataPersistenceManager : MonoBehaviour
         fileDataHandler = new FileDataHandler(Application.persistentDataPath, fileName);
         // Collected once here, so only objects present at Start take part in saving and loading.
         dataPersistenceObjects = FindAllDataPersistenceObjects();
+        // A game loaded in the scene before goes to this scene's objects.
+        if (loadedGameData != null)
+        {
+            gameData = loadedGameData;
+            loadedGameData = null;
+            foreach (IDataPersistence dataPersistenceObj in dataPersistenceObjects)
+            {
+                dataPersistenceObj.LoadData(gameData);
+            }
+        }
         // Non-null here only if NewGame or LoadGame already ran.
         if (gameData == null)
         {
@@ -79,6 +93,7 @@ public class DataPersistenceManager : MonoBehaviour
             Debug.Log("Loading data for " + dataPersistenceObj);
         }
         // The scene is chosen by the saved LevelName, which is "Overworld" for a new game.
+        loadedGameData = gameData;
         SceneManager.LoadScene(gameData.LevelName);
 
     }

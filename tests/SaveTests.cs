@@ -29,6 +29,7 @@ namespace Tests
         public void LoadButtonFadesThenLoadsTheSavedLevel()
         {
             var saved = new GameData { LevelName = "Pano" };
+            saved.PreviousText.Add(0, "Mira: Hello");
             new FileDataHandler(DataPath, "save.json").Save(saved);
 
             Run("call SceneEvents SceneEvents FadeInImageAndLoadGame", "wait 0.5");
@@ -37,6 +38,9 @@ namespace Tests
 
             Assert.Equal("Pano", SceneManager.GetActiveScene().name);
             Assert.Contains("Loading data for GameState", Log);
+            Assert.Equal("Pano", GameState.Instance.GetLevel());
+            Run("call GamePauseManager GamePauseManager SaveGame");
+            Assert.Contains("Mira: Hello", File.ReadAllText(SaveFile));
         }
 
         [Fact]
@@ -113,8 +117,8 @@ namespace Tests
 
             DataPersistenceManager.Instance.SaveGame();
             inventory.RemoveItem("Key");
-            DataPersistenceManager.Instance.LoadGame();
-            Assert.True(inventory.HasItem("Key"));
+            Run("call DataPersistenceManager DataPersistenceManager LoadGame", "wait 0.04");
+            Assert.True(Inventory.Instance.HasItem("Key"));
         }
 
         [Fact]

@@ -305,7 +305,7 @@ namespace UnityEngine
 
         private static void RunStarts()
         {
-            foreach (MonoBehaviour b in FindComponents<MonoBehaviour>().Where(b => !b.started && b.enabled && b.awoken))
+            foreach (MonoBehaviour b in InOrder(FindComponents<MonoBehaviour>()).Where(b => !b.started && b.enabled && b.awoken))
             {
                 b.started = true;
                 Invoke(b, "Start", null);
@@ -314,10 +314,18 @@ namespace UnityEngine
 
         private static void SendAll(string message, bool started = true)
         {
-            foreach (MonoBehaviour b in FindComponents<MonoBehaviour>().Where(b => !b.destroyed && b.gameObject.activeInHierarchy && (!started || (b.enabled && b.started))))
+            foreach (MonoBehaviour b in InOrder(FindComponents<MonoBehaviour>()).Where(b => !b.destroyed && b.gameObject.activeInHierarchy && (!started || (b.enabled && b.started))))
             {
                 Invoke(b, message, null);
             }
+        }
+
+        /// <summary>
+        /// By each class's DefaultExecutionOrder, and in scene order within one order.
+        /// </summary>
+        private static IEnumerable<MonoBehaviour> InOrder(IEnumerable<MonoBehaviour> behaviours)
+        {
+            return behaviours.OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0);
         }
 
         internal static void Send(GameObject target, string message, object value)

@@ -430,6 +430,20 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// Where a behaviour's messages come among the others': lower orders first, 0 by default.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class DefaultExecutionOrder : Attribute
+    {
+        public int order { get; }
+
+        public DefaultExecutionOrder(int order)
+        {
+            this.order = order;
+        }
+    }
+
     public interface ISerializationCallbackReceiver
     {
         void OnBeforeSerialize();
