@@ -122,9 +122,13 @@ namespace Example
             return cam;
         }
 
+        /// <summary>
+        /// The one input actions asset of the project, which every scene's PlayerInput uses, as
+        /// Unity's does for a single player.
+        /// </summary>
         private static void Controls(GameObject owner)
         {
-            Add<PlayerInput>(owner, ("actions", InputActionAsset.FromJson(Data("Controls.inputactions"))));
+            Add<PlayerInput>(owner, ("actions", Asset("Controls", () => InputActionAsset.FromJson(Data("Controls.inputactions")))));
         }
 
         private static SpriteRenderer Notification(GameObject owner)

@@ -19,6 +19,7 @@ public class GamePauseManager : MonoBehaviour
     public AudioSource menuSFX;
 
     private bool isPaused = false;
+    private InputAction escapeAction;
 
     void Start()
     {
@@ -34,10 +35,20 @@ public class GamePauseManager : MonoBehaviour
         }
         // Starting unpaused guarantees timeScale 1 and a hidden panel.
         ResumeGame();
-        // Requires a PlayerInput with an "Escape" action. The handler is never unsubscribed.
+        // Requires a PlayerInput with an "Escape" action. The handler is removed on destroy, since
+        // the actions asset outlives the scene.
         var playerInput = FindFirstObjectByType<PlayerInput>();
         // Subscribe using C# event syntax
-        playerInput.actions["Escape"].performed += HandleEscape;
+        escapeAction = playerInput.actions["Escape"];
+        escapeAction.performed += HandleEscape;
+    }
+
+    void OnDestroy()
+    {
+        if (escapeAction != null)
+        {
+            escapeAction.performed -= HandleEscape;
+        }
     }
 
     void Update()

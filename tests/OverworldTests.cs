@@ -128,6 +128,7 @@ namespace Tests
             Assert.False(Get<PanoController>("MainCamera").enabled);
             Run("key F9");
             Assert.Equal("SlidePuzzle", SceneManager.GetActiveScene().name);
+            Assert.DoesNotContain("Exception", Log);
         }
 
         [Fact]

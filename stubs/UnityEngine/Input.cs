@@ -160,9 +160,22 @@ namespace UnityEngine.InputSystem
             enabled = false;
         }
 
+        /// <summary>
+        /// Calls each handler; one that throws is logged and the others still run.
+        /// </summary>
         internal void Perform()
         {
-            performed?.Invoke(new CallbackContext { performed = true });
+            foreach (Action<CallbackContext> handler in performed?.GetInvocationList() ?? Array.Empty<Delegate>())
+            {
+                try
+                {
+                    handler(new CallbackContext { performed = true });
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
         }
     }
 
@@ -187,7 +200,7 @@ namespace UnityEngine.InputSystem
         }
     }
 
-    public class InputActionAsset : IEnumerable<InputAction>
+    public class InputActionAsset : Object, IEnumerable<InputAction>
     {
         public List<InputActionMap> actionMaps { get; } = new List<InputActionMap>();
 

@@ -137,6 +137,10 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (destroyed)
+            {
+                throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            }
             if (active == value)
             {
                 return;
@@ -218,6 +222,13 @@ namespace UnityEngine
             {
                 EngineHost.Send(this, methodName, value);
             }
+        }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
         }
     }
 
