@@ -61,7 +61,7 @@ public class CybereyeInvestigation : MonoBehaviour
         // Without a virtual cursor, the mouse position is used.
         Vector2 cursorPosition = panoCursor != null ? panoCursor.GetPos() : (Vector2)Input.mousePosition;
         Ray ray = Camera.main.ScreenPointToRay(cursorPosition);
-        RaycastHit2D ray2d = Physics2D.Raycast(ray.origin, ray.direction);
+        RaycastHit2D ray2d = Physics2D.GetRayIntersection(ray);
         Debug.DrawRay(ray.origin, ray.direction * 100f, Color.red);
         CybereyeItem rayHitItem = null;
         if (ray2d.collider != null)
@@ -73,11 +73,12 @@ public class CybereyeInvestigation : MonoBehaviour
         foreach (var item in items)
         {
             Vector3 itemPosition = Camera.main.WorldToScreenPoint(item.transform.position);
-            // The screen point's depth is dropped by the Vector2 conversion.
+            // The screen point's depth is dropped by the Vector2 conversion, so an item behind the
+            // camera (negative depth) is not counted by distance.
             float distance = Vector2.Distance(cursorPosition, itemPosition);
 
             // An item under the ray counts as hovered even beyond the threshold.
-            if (distance <= threshold || item == rayHitItem)
+            if ((distance <= threshold && itemPosition.z > 0f) || item == rayHitItem)
             {
                 anyHovered = true;
                 // Volume and pitch scale with proximity (closer = louder/higher pitch)
@@ -91,10 +92,10 @@ public class CybereyeInvestigation : MonoBehaviour
                 }
 
                 // IsCursorClick runs first and clears the pending flag even when the ray misses
-                // this item. Only the item under the ray is clicked.
-                if (IsCursorClick() && item == rayHitItem)
+                // every item. Only the item under the ray is clicked, wherever it is in the list.
+                if (IsCursorClick() && rayHitItem != null)
                 {
-                    item.OnClick();
+                    rayHitItem.OnClick();
                 }
                 // List order decides which item wins when several are near.
                 break; // Only process the first hovered item

@@ -119,6 +119,14 @@ namespace Tests
             Assert.Equal((0.75f, 1.375f), (hum.volume, hum.pitch));
             Run("mouse 960 540");
             Assert.False(hum.isPlaying);
+            Vector3 between = UnityEngine.Camera.main.WorldToScreenPoint(new Vector3(-1f, 0.75f, 10f));
+            Run($"mouse {between.x} {between.y}", "click");
+            Assert.False(hum.isPlaying || Get<SpriteRenderer>("ClueOne").enabled);
+            Commands.Find("ClueTwo").transform.position = new Vector3(-4f, -3f, -10f);
+            Vector3 mirrored = UnityEngine.Camera.main.WorldToScreenPoint(new Vector3(4f, 3f, 10f));
+            Run($"mouse {mirrored.x} {mirrored.y}");
+            Assert.False(hum.isPlaying);
+            Commands.Find("ClueTwo").transform.position = new Vector3(4f, 3f, 10f);
 
             Point("ClueOne");
             Run("Interact");

@@ -612,7 +612,7 @@ namespace UnityEngine
             Ray ray = cam.ScreenPointToRay(Input.mousePosition);
             GameObject under = Physics.Raycast(ray, out RaycastHit hit, float.PositiveInfinity)
                 ? hit.collider.gameObject
-                : Physics2D.Raycast(ray.origin, ray.direction).collider?.gameObject;
+                : Physics2D.GetRayIntersection(ray).collider?.gameObject;
             if (hovered != null && hovered != under)
             {
                 hovered.SendMessage("OnMouseExit");

@@ -83,17 +83,18 @@ namespace UnityEngine
     public static class Physics2D
     {
         /// <summary>
-        /// The nearest enabled collider that holds the origin or lies along the ray.
+        /// The nearest enabled collider that a 3D ray crosses, each box lying in the x-y plane at
+        /// its transform's depth.
         /// </summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+        public static RaycastHit2D GetRayIntersection(Ray ray)
         {
             RaycastHit2D hit = default;
             float best = float.PositiveInfinity;
-            Vector2 dir = direction.normalized;
             foreach (Collider2D c in EngineHost.FindComponents<Collider2D>().Where(c => c.enabled))
             {
-                Vector2 centre = c.transform.position;
-                float t = Physics.Entry(new[] { origin.x, origin.y }, new[] { dir.x, dir.y }, new[] { centre.x, centre.y }, new[] { c.size.x / 2f, c.size.y / 2f });
+                Vector3 centre = c.transform.position;
+                float t = Physics.Entry(new[] { ray.origin.x, ray.origin.y, ray.origin.z }, new[] { ray.direction.x, ray.direction.y, ray.direction.z },
+                    new[] { centre.x, centre.y, centre.z }, new[] { c.size.x / 2f, c.size.y / 2f, 0f });
                 if (t >= 0f && t < best)
                 {
                     best = t;
