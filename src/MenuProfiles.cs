@@ -22,7 +22,7 @@ public class MenuProfiles : MonoBehaviour
             profileButton.SetActive(false);
         }
 
-        int buttonIndex = profilePanels.IndexOf(button);
+        int buttonIndex = profileButtons.IndexOf(button);
         if (buttonIndex >= 0 && buttonIndex < profilePanels.Count)
         {
             profilePanels[buttonIndex].SetActive(true);

@@ -154,7 +154,7 @@ public class MenuSlide2D : MonoBehaviour
             }
             GameObject activePanel = tabPanels[activeTabIndex];
             SelectFirstInteractable(activePanel);
-            Button[] buttons = FindFirstObjectByType<Button>().GetComponents<Button>();
+            Button[] buttons = activePanel.GetComponentInChildren<Button>().GetComponents<Button>();
             EventSystem.current.firstSelectedGameObject = buttons[0].gameObject;
             EventSystem.current.SetSelectedGameObject(buttons[0].gameObject);
             buttons[0].OnSelect(null);
@@ -198,6 +198,8 @@ public class MenuSlide2D : MonoBehaviour
 
     public void Deactivate()
     {
+        // A slide-in still running would go on alongside the slide-out, so it is stopped.
+        StopAllCoroutines();
         StartCoroutine(SlideOut());
     }
 
@@ -232,8 +234,8 @@ public class MenuSlide2D : MonoBehaviour
         // Update transcript
         UpdateTranscript();
 
-        // Select first enabled element
-        Button activebutton = FindFirstObjectByType<Button>().GetComponents<Button>()[0];
+        // Select first enabled element of the active panel
+        Button activebutton = tabPanels[activeTabIndex].GetComponentInChildren<Button>().GetComponents<Button>()[0];
         EventSystem.current.SetSelectedGameObject(activebutton.gameObject);
     }
 

@@ -61,9 +61,11 @@ namespace Tests
             Assert.True(Active("MenuBox"));
             Assert.True(Get<Player2D>("Player").IsFrozen());
             Assert.True(Active("TabButton0") && Active("TabPanel0") && !Active("TabPanel1"));
+            Assert.Equal("TabPanel0Button", Selected);
 
             Run("LookPano 0 1");
             Assert.True(Active("TabButton2") && Active("TabPanel2") && !Active("TabButton0"));
+            Assert.Equal("TabPanel2Button", Selected);
             Run("wait 0.3", "LookPano 0 -1");
             Assert.True(Active("TabButton0"));
             Run("ScrollTranscript 0 1");
@@ -80,7 +82,7 @@ namespace Tests
         public void ProfilesSwapTheirButtonsForOnePanelAndBack()
         {
             Run("Menu", "wait 0.3", "LookPano 0 -1");
-            Run("call TabPanel1 MenuProfiles OnProfileButton ProfilePanel1");
+            Run("call TabPanel1 MenuProfiles OnProfileButton ProfileButton1");
             Assert.True(Active("ProfilePanel1") && !Active("ProfilePanel0"));
             Assert.False(Active("ProfileButton0") || Active("ProfileButton1"));
             Assert.Equal("ProfilePanel1Back", Selected);

@@ -513,6 +513,14 @@ namespace UnityEngine
             }
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine c in coroutines.Where(c => c.owner == owner))
+            {
+                c.done = true;
+            }
+        }
+
         internal static void StopCoroutines(GameObject root)
         {
             var owners = Hierarchy(root.transform).SelectMany(t => t.gameObject.components).ToHashSet();

@@ -313,6 +313,11 @@ namespace UnityEngine
         {
             EngineHost.StopCoroutine(routine);
         }
+
+        public void StopAllCoroutines()
+        {
+            EngineHost.StopCoroutines(this);
+        }
     }
 
     public class YieldInstruction
