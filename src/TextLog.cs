@@ -38,7 +38,6 @@ public class TextLog : MonoBehaviour, IDataPersistence
 
     public void AddText(string nameText)
     {
-        Debug.Log("Removing text: " + PreviousText[0]);
         if (NameLog.Count > 0)
         {
             // Removing the smallest key drops the oldest line; with MaxText 10 and keys 0..9,
@@ -48,8 +47,13 @@ public class TextLog : MonoBehaviour, IDataPersistence
         NameLog.Add(counter, nameText);
         counter++;
 
-        // RemoveAt(0) needs at least one entry, which the seeding in Start provides.
-        PreviousText.RemoveAt(0);
+        // RemoveAt(0) needs at least one entry, which the seeding in Start provides and a loaded
+        // empty log does not.
+        if (PreviousText.Count > 0)
+        {
+            Debug.Log("Removing text: " + PreviousText[0]);
+            PreviousText.RemoveAt(0);
+        }
         PreviousText.Add(nameText);
         Debug.Log("Adding text: " + nameText);
     }
@@ -61,7 +65,8 @@ public class TextLog : MonoBehaviour, IDataPersistence
 
     public void LoadData(GameData data)
     {
-        this.PreviousText = new List<string>(data.NameLog.Values);
+        // In key order: after removals a dictionary's own order is not the order of its keys.
+        this.PreviousText = new List<string>(data.NameLog.OrderBy(entry => entry.Key).Select(entry => entry.Value));
         this.NameLog = data.NameLog;
         if (NameLog.Count > 0)
         {

@@ -133,6 +133,10 @@ namespace Tests
             Assert.Equal(10, log.GetText().Count);
             Assert.Equal("line 2", log.GetText()[0]);
             Assert.Equal("line 11", log.GetText()[9]);
+            GameData round = new GameData();
+            log.SaveData(ref round);
+            log.LoadData(round);
+            Assert.Equal("line 2", log.GetText()[0]);
 
             var saved = new GameData();
             saved.NameLog.Add(5, "five");
@@ -144,6 +148,10 @@ namespace Tests
 
             Assert.Equal(new[] { 14, 15 }, data.NameLog.Keys.OrderBy(k => k).ToArray());
             Assert.Equal("next", data.NameLog[15]);
+
+            log.LoadData(new GameData());
+            log.AddText("alone");
+            Assert.Equal(new[] { "alone" }, log.GetText());
         }
 
         [Fact]
