@@ -70,8 +70,8 @@ public class Interactable3D : MonoBehaviour, IPanoramaInteract
             }
             else
             {
-                // Once ended, this replays the last knot and never goes to knotEnd.
-                inkManager.story.ChoosePathString(knotStrings[knotStrings.Count - 1], true);
+                // Once ended, every later interaction plays knotEnd.
+                inkManager.story.ChoosePathString(knotEnd, true);
             }
 
             // Subscribe to input event to progress dialogue until its end

@@ -41,8 +41,8 @@ public class PanoDialogueInteractable : MonoBehaviour, IPanoramaInteract
         {
             if (dialogueEnded)
             {
-                // After the last knot has been reached, the last knot is replayed each time.
-                inkManager.story.ChoosePathString(knotStrings[knotStrings.Count - 1]);
+                // After the last knot has been reached, knotEnd is played each time.
+                inkManager.story.ChoosePathString(knotEnd);
             }
             else
             {

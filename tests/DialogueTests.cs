@@ -157,7 +157,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TerminalTypesItsKnotLineByLineThenReplaysTheLastKnot()
+        public void TerminalTypesItsKnotLineByLineThenItsEndKnot()
         {
             Load("Interior");
             Run("Look3D 300 0", "Look3D 0 0", "Interact", "wait 0.1");
@@ -176,6 +176,9 @@ namespace Tests
                 Assert.Equal("The terminal has locked itself.", Text("TerminalBoxText"));
                 Run("Interact");
             }
+            Inspector.Set(Get<Interactable3D>("Terminal"), "knotEnd", "narrative_end");
+            Run("wait 0.6", "Interact", "wait 1.5");
+            Assert.Equal("The street is quiet now.", Text("TerminalBoxText"));
         }
     }
 }

@@ -69,6 +69,9 @@ namespace Tests
                 Assert.Equal("The owner's eyes seem to follow you.", Text("PaintingBoxText"));
                 Run("Interact", "wait 0.6");
             }
+            Inspector.Set(Get<PanoDialogueInteractable>("Painting"), "knotEnd", "narrative_end");
+            Run("Interact", "wait 1.5");
+            Assert.Equal("The street is quiet now.", Text("PaintingBoxText"));
         }
 
         [Fact]
