@@ -119,7 +119,7 @@ public class CybereyeItem : MonoBehaviour, IPanoramaInteract
         }
         // Disable collider to prevent further interactions
         gameObject.GetComponent<Collider2D>().enabled = false;
-        investigation.EnableAllItemColliders();
+        investigation.SetOtherItemsCollidersEnabled(this, true);
        // RemoveItem may raise AllItemsFound, so it comes last.
        investigation.RemoveItem(this);
     }

@@ -99,6 +99,8 @@ public class Padlock : MonoBehaviour
             RotateDownTogether();
             if (IsUnlocked())
             {
+                // Input ends here, so a stick still held cannot turn the opened lock again.
+                canInput = false;
                 StopCoroutine(HandleInput());
                 Unlock.Invoke();
             }

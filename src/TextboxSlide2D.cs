@@ -237,6 +237,11 @@ public class TextboxSlide2D : MonoBehaviour
         // The handle is what IsTypewriterRunning tests, so it stays non-null until the line
         // finishes or is cut short.
         typewriterCoroutine = StartCoroutine(TypewriterEffect(t));
+        // An empty line yields nothing, so its coroutine has already ended inside StartCoroutine.
+        if (string.IsNullOrEmpty(t))
+        {
+            typewriterCoroutine = null;
+        }
     }
 
     public void EndLineEarly()
@@ -370,6 +375,7 @@ public class TextboxSlide2D : MonoBehaviour
 
         // Remove dialogue and deactivate textbox
         currentDialogue2D = null;
+        currentDialogue3D = null;
         text.text = "";
         textBox.SetActive(false);
         portrait.SetActive(false);
