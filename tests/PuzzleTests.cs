@@ -18,21 +18,22 @@ namespace Tests
 
         private static Tile At(int x, int y) => ((SlideGridObject[,])Field(Grid, "TileGrid"))[x, y].GetContents();
 
-        private static Tile[] Row(int y, int columns) => Enumerable.Range(0, columns).Select(x => At(x, y)).ToArray();
+        private static Tile[] Cells(bool column, int count) => Enumerable.Range(0, count).Select(i => column ? At(0, i) : At(i, 0)).ToArray();
 
         private static int Drawn => Commands.Find("TileCanvas").transform.childCount;
 
         /// <summary>
-        /// Loads the slide puzzle scene and, before it starts, sets its grid up with one row.
+        /// Loads the slide puzzle scene and, before it starts, sets its grid up with one row, or
+        /// with one column.
         /// </summary>
-        private void OneRow(Tile[] tiles, params int[] obstacles)
+        private void Lane(bool column, Tile[] tiles, params int[] obstacles)
         {
             Run("call TitleMenu TitleSettingsMenu LoadGame SlidePuzzle");
-            Inspector.Set(Grid, "numColumns", tiles.Length);
-            Inspector.Set(Grid, "numRows", 1);
-            Grid.tileInitializationList = Enumerable.Range(0, tiles.Length).Where(x => tiles[x] != E)
-                .Select(x => new SlidePuzzleGrid.SlideTile { x = x, y = 0, tile = tiles[x] }).ToList();
-            Grid.obstacleLocations = obstacles.Select(x => new SlidePuzzleGrid.Obstacles { x = x, y = 0 }).ToList();
+            Inspector.Set(Grid, "numColumns", column ? 1 : tiles.Length);
+            Inspector.Set(Grid, "numRows", column ? tiles.Length : 1);
+            Grid.tileInitializationList = Enumerable.Range(0, tiles.Length).Where(i => tiles[i] != E)
+                .Select(i => new SlidePuzzleGrid.SlideTile { x = column ? 0 : i, y = column ? i : 0, tile = tiles[i] }).ToList();
+            Grid.obstacleLocations = obstacles.Select(i => new SlidePuzzleGrid.Obstacles { x = column ? 0 : i, y = column ? i : 0 }).ToList();
             Grid.goalLocations.Clear();
             Run("wait 0.06");
         }
@@ -69,19 +70,33 @@ namespace Tests
         [Fact]
         public void AMergedTileDoesNotMergeAgainInTheSameMove()
         {
-            OneRow(new[] { Tile.Tier1, Tile.Tier1, Tile.Tier1, Tile.Tier1 });
+            Lane(false, new[] { Tile.Tier1, Tile.Tier1, Tile.Tier1, Tile.Tier1 });
             Run("Move -1 0", "Move 0 0");
 
-            Assert.Equal(new[] { Tile.Tier2, Tile.Tier2, E, E }, Row(0, 4));
+            Assert.Equal(new[] { Tile.Tier2, Tile.Tier2, E, E }, Cells(false, 4));
         }
 
-        [Fact]
-        public void ATileNeverPassesAnObstacleAfterAMerge()
+        /// <summary>
+        /// A gap, an obstacle, two equal tiles and another tile, in the order the move meets them.
+        /// </summary>
+        [Theory]
+        [InlineData("Move -1 0", false, false)]
+        [InlineData("Move 1 0", false, true)]
+        [InlineData("Move 0 1", true, false)]
+        [InlineData("Move 0 -1", true, true)]
+        public void ATileNeverPassesAnObstacleAfterAMerge(string move, bool column, bool towardTheEnd)
         {
-            OneRow(new[] { E, E, Tile.Tier1, Tile.Tier1, Tile.Tier2 }, 1);
-            Run("Move -1 0", "Move 0 0");
+            Tile[] lane = { E, E, Tile.Tier1, Tile.Tier1, Tile.Tier2 };
+            Tile[] expected = { E, E, Tile.Tier2, Tile.Tier2, E };
+            if (towardTheEnd)
+            {
+                System.Array.Reverse(lane);
+                System.Array.Reverse(expected);
+            }
+            Lane(column, lane, towardTheEnd ? 3 : 1);
+            Run(move, "Move 0 0");
 
-            Assert.Equal(new[] { E, E, Tile.Tier2, Tile.Tier2, E }, Row(0, 5));
+            Assert.Equal(expected, Cells(column, 5));
         }
 
         [Fact]
