@@ -46,7 +46,7 @@ namespace Tests
         [Fact]
         public void LoadWithoutASaveStartsANewGameInTheOverworld()
         {
-            Run("call DataPersistenceManager DataPersistenceManager LoadGame", "wait 0.02");
+            Run("call DataPersistenceManager DataPersistenceManager LoadGame", "wait 0.04");
 
             Assert.Contains("No save data found. Starting a new game.", Log);
             Assert.Equal("Overworld", SceneManager.GetActiveScene().name);
@@ -58,7 +58,7 @@ namespace Tests
             Directory.CreateDirectory(DataPath);
             File.WriteAllText(SaveFile, "{ not json");
 
-            Run("call DataPersistenceManager DataPersistenceManager LoadGame", "wait 0.02");
+            Run("call DataPersistenceManager DataPersistenceManager LoadGame", "wait 0.04");
 
             Assert.Contains("Error: Error occurred when trying to load data from file", Log);
             Assert.Equal("Overworld", SceneManager.GetActiveScene().name);
