@@ -22,14 +22,14 @@ public class PanoCameraLerp : PanoCameraControl
         controller = control;
     }
 
-    public void SetTarget(Vector3 pos, Quaternion rot, Vector3 startPos, Quaternion iStartRot, bool l)
+    public void SetTarget(Vector3 pos, Quaternion rot, Vector3 startPos, Quaternion startRotation, bool lockAtEnd)
     {
         t = 0;
         target = pos;
         targetRot = rot;
         start = startPos;
-        startRot = iStartRot;
-        lockAfterwards = l;
+        startRot = startRotation;
+        lockAfterwards = lockAtEnd;
     }
 
     public override void UpdateCam()

@@ -10,12 +10,12 @@ public class PanoCameraNormal : PanoCameraControl
 
     private float hPos, vPos;
 
-    public PanoCameraNormal(float ll, float lr, float lu, float ld, float speed, GameObject cam)
+    public PanoCameraNormal(float left, float right, float up, float down, float speed, GameObject cam)
     {
-        limitLeft = ll;
-        limitRight = lr;
-        limitUp = lu;
-        limitDown = ld;
+        limitLeft = left;
+        limitRight = right;
+        limitUp = up;
+        limitDown = down;
         cameraSpeed = speed;
         cameraObj = cam;
     }
@@ -26,9 +26,8 @@ public class PanoCameraNormal : PanoCameraControl
         cameraObj.transform.localRotation = Quaternion.Euler(vPos, hPos, 0);
     }
 
-    public void UpdatePos(Vector2 v)
+    public void UpdatePos(Vector2 input)
     {
-        Vector2 input = v;
         // The vertical input is inverted so pushing up lowers pitch, which looks up.
         float hInput = input.x, vInput = -1 * input.y;
         if (hInput != 0 || vInput != 0)
