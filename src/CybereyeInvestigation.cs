@@ -61,12 +61,12 @@ public class CybereyeInvestigation : MonoBehaviour
         // Without a virtual cursor, the mouse position is used.
         Vector2 cursorPosition = panoCursor != null ? panoCursor.GetPos() : (Vector2)Input.mousePosition;
         Ray ray = Camera.main.ScreenPointToRay(cursorPosition);
-        RaycastHit2D ray2d = Physics2D.GetRayIntersection(ray);
+        RaycastHit2D hit = Physics2D.GetRayIntersection(ray);
         Debug.DrawRay(ray.origin, ray.direction * 100f, Color.red);
         CybereyeItem rayHitItem = null;
-        if (ray2d.collider != null)
+        if (hit.collider != null)
         {
-            rayHitItem = ray2d.collider.GetComponent<CybereyeItem>();
+            rayHitItem = hit.collider.GetComponent<CybereyeItem>();
         }
 
 

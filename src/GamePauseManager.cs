@@ -93,9 +93,9 @@ public class GamePauseManager : MonoBehaviour
         if (interact3dComponent != null){
             interact3dComponent.enabled = false;
         } else { Debug.Log("Interact3D component not found in the scene.");}
-        var panController = FindFirstObjectByType<PanoController>();
-        if (panController != null){
-            panController.enabled = false;
+        var panoController = FindFirstObjectByType<PanoController>();
+        if (panoController != null){
+            panoController.enabled = false;
         } else { Debug.Log("PanoController component not found in the scene.");}
         var player2D = FindFirstObjectByType<Player2D>();
         if (player2D != null){
@@ -125,9 +125,9 @@ public class GamePauseManager : MonoBehaviour
         if (interact3dComponent != null){
             interact3dComponent.enabled = true;
         } else { Debug.Log("Interact3D component not found in the scene.");}
-        var panController = FindFirstObjectByType<PanoController>();
-        if (panController != null){
-            panController.enabled = true;
+        var panoController = FindFirstObjectByType<PanoController>();
+        if (panoController != null){
+            panoController.enabled = true;
         } else { Debug.Log("PanoController component not found in the scene.");}
         var player2D = FindFirstObjectByType<Player2D>();
         if (player2D != null){

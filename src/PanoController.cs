@@ -116,11 +116,11 @@ public class PanoController : MonoBehaviour
                     if (Physics.Raycast(ray, out RaycastHit hit, 100))
                     {
                         //Activate interaction and set activeInteraction if there is one
-                        IPanoramaInteract i = hit.collider.GetComponent<IPanoramaInteract>();
-                        if (i != null)
+                        IPanoramaInteract interaction = hit.collider.GetComponent<IPanoramaInteract>();
+                        if (interaction != null)
                         {
-                            activeInteraction = i;
-                            i.ActivateInteraction();
+                            activeInteraction = interaction;
+                            interaction.ActivateInteraction();
                         }
                     }
                 }

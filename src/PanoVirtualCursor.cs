@@ -39,11 +39,11 @@ public class PanoVirtualCursor : MonoBehaviour
     /// Adds the given offset in pixels and clamps the result, so the cursor cannot leave the
     /// screen.
     /// </summary>
-    public void UpdatePos(Vector2 v)
+    public void UpdatePos(Vector2 offset)
     {
         Vector3 newPos = myTransform.position;
-        newPos.x = Mathf.Clamp(newPos.x + v.x, 0, Screen.width);
-        newPos.y = Mathf.Clamp(newPos.y + v.y, 0, Screen.height);
+        newPos.x = Mathf.Clamp(newPos.x + offset.x, 0, Screen.width);
+        newPos.y = Mathf.Clamp(newPos.y + offset.y, 0, Screen.height);
         myTransform.position = newPos;
     }
 

@@ -11,10 +11,10 @@ public class SlideGridObject
     CombineState combineStatus;
     public Tile contents;
 
-    public void SetData(Vector2Int pos, Tile cont)
+    public void SetData(Vector2Int pos, Tile tile)
     {
         gridPos = pos;
-        contents = cont;
+        contents = tile;
     }
 
     /// <summary>
@@ -39,9 +39,9 @@ public class SlideGridObject
         combineStatus = CombineState.Empty;
     }
 
-    public void SetCombineStatus(CombineState comStatus)
+    public void SetCombineStatus(CombineState status)
     {
-        combineStatus = comStatus;
+        combineStatus = status;
     }
 
     public void SetEmpty()

@@ -182,7 +182,7 @@ public class TextboxSlide2D : MonoBehaviour
     /// Tags are applied before the typewriter starts, so a speaker tag prints "Name: " ahead of the
     /// line and a portrait changes before the text appears.
     /// </summary>
-    public void NextLine(string t)
+    public void NextLine(string line)
     {
         string speaker = null;
         List<string> tags = null;
@@ -216,14 +216,14 @@ public class TextboxSlide2D : MonoBehaviour
         }
 
         // Add text to transcript
-        string formattedLine = t;
+        string formattedLine = line;
         if (!string.IsNullOrEmpty(speaker))
         {
-            formattedLine = speaker + ": " + t;
+            formattedLine = speaker + ": " + line;
         }
 
         // Kept so EndLineEarly can swap the partly typed text for the full line.
-        typewriterOnCompleteText = t;
+        typewriterOnCompleteText = line;
 
         if (DataPersistenceManager.Instance != null)
         {
@@ -236,9 +236,9 @@ public class TextboxSlide2D : MonoBehaviour
         HandleSound(lineSFX);
         // The handle is what IsTypewriterRunning tests, so it stays non-null until the line
         // finishes or is cut short.
-        typewriterCoroutine = StartCoroutine(TypewriterEffect(t));
+        typewriterCoroutine = StartCoroutine(TypewriterEffect(line));
         // An empty line yields nothing, so its coroutine has already ended inside StartCoroutine.
-        if (string.IsNullOrEmpty(t))
+        if (string.IsNullOrEmpty(line))
         {
             typewriterCoroutine = null;
         }
@@ -271,11 +271,11 @@ public class TextboxSlide2D : MonoBehaviour
     /// <summary>
     /// Adds one character every 0.025 seconds, so a 40-character line takes about one second.
     /// </summary>
-    private IEnumerator TypewriterEffect(string t)
+    private IEnumerator TypewriterEffect(string line)
     {
         // SOLUTION: Instead of words, handle the effect per character
         // You can change what counts as a char e.g. if they're really meant to be clumps of text
-        char[] chars = t.ToCharArray();
+        char[] chars = line.ToCharArray();
 
         foreach (char c in chars)
         {
@@ -517,14 +517,14 @@ public class TextboxSlide2D : MonoBehaviour
                     text.text = text.text + tagValue + ": ";
                     break;
                 case PORTRAIT_TAG:
-                    Sprite tPortrait = portraits.Find(p => p.name == tagValue);
-                    SetPortrait(tPortrait);
+                    Sprite portraitSprite = portraits.Find(p => p.name == tagValue);
+                    SetPortrait(portraitSprite);
                     break;
                 // Handle SOUND through a list of dialogue sounds (empty list nulls dialogue sounds)
                 case SOUND_TAG:
                     // A name with no matching clip gives null, and HandleSound then plays nothing.
-                    AudioClip tSound = dialogueSounds.Find(s => s.name == tagValue);
-                    HandleSound(tSound);
+                    AudioClip sound = dialogueSounds.Find(s => s.name == tagValue);
+                    HandleSound(sound);
                     break;
             }
         }
