@@ -67,7 +67,7 @@ public class OverworldTransition2D : MonoBehaviour
     private IEnumerator LerpTransitionObject()
     {
         //Lerp transitionObject position from its current position to the opposite of its current position.
-        Vector2 startPos = (Vector2)TransitionObject.transform.position;
+        Vector2 startPos = TransitionObject.transform.position;
         // Mirrors and doubles x: from x = 10 it moves to x = -20, keeping y; at x = 0 it stays
         // put.
         Vector2 endPos = new Vector2(-startPos.x *2, startPos.y);

@@ -33,7 +33,7 @@ public class SlideGridObjectVisual : MonoBehaviour
     {
         // scaleFactor is never set here, so it stays at its default of 0 and every cell maps to
         // the origin.
-        return new Vector2((float)(x) * (scaleFactor), (float)(y) * (scaleFactor));
+        return new Vector2(x * scaleFactor, y * scaleFactor);
 
     }
 
