@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 11 to 17: InkManager over the story file, and the 2D and 3D dialogues in their scenes.
+    /// InkManager over the story file, and the 2D and 3D dialogues in their scenes.
     /// </summary>
     public class DialogueTests : Play
     {

@@ -7,8 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 32 and 33, with the 3D reticle and exit: looking and walking, and starting
-    /// interactions in the 3D room.
+    /// Looking and walking, and starting interactions in the 3D room, with the 3D reticle and exit.
     /// </summary>
     public class InteriorTests : Play
     {

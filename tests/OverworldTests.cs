@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 18 to 22: walking, the door transition, the menu, the pause menu and the scene fades.
+    /// Walking, the door transition, the menu, the pause menu and the scene fades.
     /// </summary>
     public class OverworldTests : Play
     {

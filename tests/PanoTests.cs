@@ -7,8 +7,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 23 to 29: looking and pointing, the painting's dialogue, the pickup, the reticle, the
-    /// interaction counter, the exit and the cybereye clues.
+    /// Looking and pointing, the painting's dialogue, the pickup, the reticle, the interaction
+    /// counter, the exit and the cybereye clues.
     /// </summary>
     public class PanoTests : Play
     {

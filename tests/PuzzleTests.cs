@@ -8,7 +8,7 @@ using Tile = SlideGridObject.Tile;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 30 and 31: the slide puzzle driven by its PanoController, and the padlock.
+    /// The slide puzzle driven by its PanoController, and the padlock.
     /// </summary>
     public class PuzzleTests : Play
     {

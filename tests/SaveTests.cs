@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 5 to 10: the save file, the inventory, the text log and the transcript.
+    /// The save file, the inventory, the text log and the transcript.
     /// </summary>
     public class SaveTests : Play
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 1 to 4: the title menu, the volumes at scene start, the dropdown sample and the quit key.
+    /// The title menu, the volumes at scene start, the dropdown sample and the quit key.
     /// </summary>
     public class TitleTests : Play
     {
