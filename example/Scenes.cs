@@ -66,7 +66,7 @@ namespace Example
         private static Material Material(string name) => Asset(name, () => new Material());
         private static AudioMixer Mixer => Asset("AudioMixer", () => new AudioMixer());
         private static TextAsset Story => Asset("Story", () => new TextAsset(Data("Story.ink")));
-        private static List<T> L<T>(params T[] items) => new List<T>(items);
+        private static List<T> ListOf<T>(params T[] items) => new List<T>(items);
 
         private static GameObject Obj(string name, Vector3 position, params Type[] types)
         {
@@ -190,8 +190,8 @@ namespace Example
                 Text(b.name + "Text", b);
             }
             Add<TextboxSlide2D>(owner, ("textBox", box), ("text", Text("DialogueText", box)), ("fadeBG", Add<Image>(UI("DialogueFade", canvas), ("enabled", false))),
-                ("choices", buttons), ("portrait", portrait), ("portraits", L(Sprite("mira_neutral"), Sprite("mira_happy"), Sprite("guard"))),
-                ("dialogueSounds", L(Clip("blip"), Clip("chime"))), ("dialogueSFXsource", owner.GetComponent<AudioSource>() ?? owner.AddComponent<AudioSource>()),
+                ("choices", buttons), ("portrait", portrait), ("portraits", ListOf(Sprite("mira_neutral"), Sprite("mira_happy"), Sprite("guard"))),
+                ("dialogueSounds", ListOf(Clip("blip"), Clip("chime"))), ("dialogueSFXsource", owner.GetComponent<AudioSource>() ?? owner.AddComponent<AudioSource>()),
                 ("lineSFX", Clip("SFX_Dialogue_Line")));
         }
 
@@ -233,7 +233,7 @@ namespace Example
             }
             Add<TitleSettingsMenu>(menu, ("audioManager", Mixer), ("masterVolume", Add<Slider>(UI("MasterVolume", canvas))),
                 ("soundVolume", Add<Slider>(UI("SoundVolume", canvas))), ("musicVolume", Add<Slider>(UI("MusicVolume", canvas))),
-                ("menuSFX", menu.GetComponent<AudioSource>()), ("clipList", L(Clip("SFX_Menu_Interact_Click_3"), Clip("SFX_Menu_Back"))),
+                ("menuSFX", menu.GetComponent<AudioSource>()), ("clipList", ListOf(Clip("SFX_Menu_Interact_Click_3"), Clip("SFX_Menu_Back"))),
                 ("newGameButton", Button("NewGame", canvas, "New Game")), ("settingsReturnButton", Button("SettingsReturn", canvas, "Return")),
                 ("creditsButton", Button("Credits", canvas, "Credits")), ("ppColor", Button("ChromaticAberration", canvas, "Chromatic Aberration")),
                 ("ppVolume", profile));
@@ -252,15 +252,15 @@ namespace Example
             player.tag = "Player";
             Controls(player);
             Add<Player2D>(player, ("movementSpeed", 2f), ("playerSoundSource", player.GetComponent<AudioSource>()),
-                ("footstepSounds", L(Clip("SFX_Footstep_1"), Clip("SFX_Footstep_2"))));
+                ("footstepSounds", ListOf(Clip("SFX_Footstep_1"), Clip("SFX_Footstep_2"))));
             Textbox(player, canvas);
             Menu(player, canvas);
 
             GameObject narrative = Obj("Narrative", new Vector3(-3f, 0f, 0f), typeof(Collider2D));
-            Add<Narrative2D>(narrative, ("knotStrings", L("overworld_intro")), ("knotEnd", "narrative_end"));
+            Add<Narrative2D>(narrative, ("knotStrings", ListOf("overworld_intro")), ("knotEnd", "narrative_end"));
             GameObject npc = Obj("Mira", new Vector3(3f, 0f, 0f), typeof(Collider2D), typeof(SpriteRenderer));
             Add<SpriteRenderer>(npc, ("sprite", Sprite("mira")));
-            Add<NPC2D>(npc, ("knotStrings", L("npc_greeting", "npc_later")), ("knotEnd", "npc_end"), ("interactNotification", Notification(npc)));
+            Add<NPC2D>(npc, ("knotStrings", ListOf("npc_greeting", "npc_later")), ("knotEnd", "npc_end"), ("interactNotification", Notification(npc)));
             GameObject sign = Obj("Sign", new Vector3(6f, 0f, 0f), typeof(Collider2D));
             Add<Interactable2D>(sign, ("interactNotification", Notification(sign)), ("textBox", SmallBox("SignBox", canvas)), ("knotString", "sign"));
 
@@ -295,7 +295,7 @@ namespace Example
             GameObject painting = Obj("Painting", new Vector3(0f, 0f, 10f), typeof(Collider));
             Add<Collider>(painting, ("size", new Vector3(2f, 2f, 0.2f)));
             PanoDialogueInteractable dialogue = Add<PanoDialogueInteractable>(painting, ("textBox", SmallBox("PaintingBox", canvas)),
-                ("knotStrings", L("painting_first", "painting_again")), ("knotEnd", "painting_again"));
+                ("knotStrings", ListOf("painting_first", "painting_again")), ("knotEnd", "painting_again"));
             dialogue.OnComplete.AddListener(() => counter.InteractionComplete(painting));
             Add<PanoItemInteractable>(Obj("Ticket", new Vector3(4f, -2f, 10f), typeof(Collider)));
 
@@ -305,7 +305,7 @@ namespace Example
             {
                 GameObject clue = Obj(c.Item1, c.Item2, typeof(Collider2D));
                 Add<SpriteRenderer>(clue, ("sprite", Sprite("clue")));
-                return Add<CybereyeItem>(clue, ("investigation", investigation), ("textBox", SmallBox(c.Item1 + "Box", canvas)), ("knotStrings", L(c.Item3)));
+                return Add<CybereyeItem>(clue, ("investigation", investigation), ("textBox", SmallBox(c.Item1 + "Box", canvas)), ("knotStrings", ListOf(c.Item3)));
             }).ToList();
             Inspector.Set(investigation, "items", clues);
             investigation.AllItemsFound.AddListener(() => counter.InteractionComplete(eye));
@@ -343,14 +343,14 @@ namespace Example
                 ("goalPrefabs", tiers.Select(t => TilePrefab("Goal" + t, "goal_" + t)).ToList()),
                 ("obstaclePrefab", TilePrefab("Obstacle", "obstacle")), ("blankPrefab", TilePrefab("Blank", "blank")),
                 ("canvas", UI("TileCanvas", canvas)), ("upperBoard", upper), ("lowerCanvas", UI("LowerCanvas", canvas)), ("lowerBoard", lower));
-            grid.tileInitializationList = L(
+            grid.tileInitializationList = ListOf(
                 new SlidePuzzleGrid.SlideTile { x = 0, y = 0, tile = SlideGridObject.Tile.Tier1 },
                 new SlidePuzzleGrid.SlideTile { x = 2, y = 0, tile = SlideGridObject.Tile.Tier1 },
                 new SlidePuzzleGrid.SlideTile { x = 0, y = 2, tile = SlideGridObject.Tile.Tier2 });
-            grid.goalLocations = L(
+            grid.goalLocations = ListOf(
                 new SlidePuzzleGrid.GoalObjects { x = 3, y = 0, tier = SlideGridObject.Tile.Tier2 },
                 new SlidePuzzleGrid.GoalObjects { x = 1, y = 2, tier = SlideGridObject.Tile.Tier2 });
-            grid.obstacleLocations = L(new SlidePuzzleGrid.Obstacles { x = 2, y = 2 });
+            grid.obstacleLocations = ListOf(new SlidePuzzleGrid.Obstacles { x = 2, y = 2 });
             SceneEvents events = Object.FindObjectsByType<SceneEvents>(FindObjectsSortMode.None)[0];
             grid.OnComplete.AddListener(() => events.FadeInImageAndLoadScene("Padlock"));
         }
@@ -404,11 +404,11 @@ namespace Example
             change.OnEnter.AddListener(() => change.LoadSpecifiedScene("Title"));
             exit.SetActive(false);
             GameObject guard = Obj("Guard", new Vector3(0f, 0f, 5f), typeof(Collider));
-            NPC3D npc = Add<NPC3D>(guard, ("knotStrings", L("guard_first", "guard_second")), ("knotEnd", "guard_end"));
+            NPC3D npc = Add<NPC3D>(guard, ("knotStrings", ListOf("guard_first", "guard_second")), ("knotEnd", "guard_end"));
             npc.OnEnd.AddListener(() => exit.SetActive(true));
             Add<Interactable3D>(Obj("Terminal", new Vector3(5f, 0f, 0f), typeof(Collider)), ("textBox", SmallBox("TerminalBox", canvas)),
-                ("knotStrings", L("terminal_first", "terminal_again")), ("knotEnd", "terminal_again"));
-            Add<Narrative3D>(Obj("Narrative", new Vector3(0f, 0f, -5f), typeof(Collider)), ("knotStrings", L("interior_intro")), ("knotEnd", "narrative_end"));
+                ("knotStrings", ListOf("terminal_first", "terminal_again")), ("knotEnd", "terminal_again"));
+            Add<Narrative3D>(Obj("Narrative", new Vector3(0f, 0f, -5f), typeof(Collider)), ("knotStrings", ListOf("interior_intro")), ("knotEnd", "narrative_end"));
             Add<ReticleController3D>(Obj("ReticleController", Vector3.zero), ("reticle", Image("Reticle", canvas, "reticle_default").gameObject),
                 ("defaultReticle", Sprite("reticle_default")), ("highlightDefaultReticle", Sprite("reticle_highlight")),
                 ("cybereyeReticle", Sprite("reticle_cybereye")), ("highlightCybereyeReticle", Sprite("reticle_cybereye_highlight")));
