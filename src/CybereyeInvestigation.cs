@@ -73,8 +73,8 @@ public class CybereyeInvestigation : MonoBehaviour
         foreach (var item in items)
         {
             Vector3 itemPosition = Camera.main.WorldToScreenPoint(item.transform.position);
-            // The screen point's depth is dropped by the Vector2 conversion, so an item behind the
-            // camera (negative depth) is not counted by distance.
+            // The Vector2 conversion drops the screen point's depth, so it is checked on its own: an
+            // item behind the camera (negative depth) is not counted by distance.
             float distance = Vector2.Distance(cursorPosition, itemPosition);
 
             // An item under the ray counts as hovered even beyond the threshold.

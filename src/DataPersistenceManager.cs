@@ -56,7 +56,7 @@ public class DataPersistenceManager : MonoBehaviour
                 dataPersistenceObj.LoadData(gameData);
             }
         }
-        // Non-null here only if NewGame or LoadGame already ran.
+        // Non-null here only if a game was just loaded, or NewGame or LoadGame already ran.
         if (gameData == null)
         {
             //if no saved data exists, create a new game data object
