@@ -235,8 +235,8 @@ public class MenuSlide2D : MonoBehaviour
         UpdateTranscript();
 
         // Select first enabled element of the active panel
-        Button activebutton = tabPanels[activeTabIndex].GetComponentInChildren<Button>().GetComponents<Button>()[0];
-        EventSystem.current.SetSelectedGameObject(activebutton.gameObject);
+        Button activeButton = tabPanels[activeTabIndex].GetComponentInChildren<Button>().GetComponents<Button>()[0];
+        EventSystem.current.SetSelectedGameObject(activeButton.gameObject);
     }
 
     private IEnumerator SlideOut()
